@@ -573,7 +573,7 @@ namespace Mbox2Pst
 				// reuses the existing folder.
 				string str = DateTime.Now.ToString("dd-MM-yy_hh-mm");
 				string selectedPath = this.folderBrowserDialog1.SelectedPath;
-				selectedPath = selectedPath + @"\Mail_" + str;
+				selectedPath = selectedPath + Path.DirectorySeparatorChar + "Mail_" + str;
 				DirectoryInfo directoryInfo = Directory.CreateDirectory(selectedPath);
 				this.textBox_Destination.Text = selectedPath;
 				// "OUTFolder" and "OutputFile" are the only values button_Start_Click tests. They

@@ -1,0 +1,11 @@
+namespace Mbox2Pst
+{
+	public class clMsgTypes
+	{
+		#region Properties
+
+		public string FileName { get; set; }
+
+		#endregion Properties
+	}
+}

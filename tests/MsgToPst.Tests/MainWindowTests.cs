@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MsgToPst.Tests
+{
+	public class MainWindowTests
+	{
+		[Fact]
+		public void StartOpensTheTrialWindowWithItsGridAndPstChosen()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				Assert.Equal("MSG to PST Converter (Trial Version)", window.Form.Text);
+				Assert.Equal("Files to be Converted", window.Get<DataGridView>("dataGridView2").Columns[0].HeaderText);
+				Assert.True(window.Get<RadioButton>("radioButton_MSGToPST").Checked);
+				Assert.NotNull(window.Form.BackgroundImage);
+			}
+		}
+
+		[Fact]
+		public void SelectSourceFolderCountsMsgFilesInAnyCaseUnderTheTree()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				MainWindow.WriteMessage(Path.Combine(window.Folder, "a.msg"), "A");
+				MainWindow.WriteMessage(Path.Combine(window.Folder, "Sub", "B.MSG"), "B");
+				File.WriteAllText(Path.Combine(window.Folder, "Sub", "notes.txt"), "not a message");
+				window.ChooseFolder(window.Folder);
+				window.Click("button_Browse");
+				Assert.Equal("2 Messages Found", window.Get<Label>("label_MsgCount").Text);
+			}
+		}
+
+		[Fact]
+		public void BrowseProposesAPstFileOrCreatesATimestampedFolder()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				string store = Path.Combine(window.Folder, "store.pst");
+				window.ChooseFile(store);
+				window.Click("button_Browse2");
+				Assert.StartsWith("MAIL_" + DateTime.Now.ToString("dd-MM-yy_"), window.Shown[1]);
+				Assert.Equal(store, window.Get<TextBox>("textBox_Destination").Text);
+
+				window.Get<RadioButton>("radioButton_MSGToMBOX_EML").Checked = true;
+				window.ChooseFolder(window.Folder);
+				window.Click("button_Browse2");
+				string destination = window.Get<TextBox>("textBox_Destination").Text;
+				Assert.StartsWith(Path.Combine(window.Folder, "Mail_" + DateTime.Now.ToString("dd-MM-yy_")), destination);
+				Assert.True(Directory.Exists(destination));
+			}
+		}
+
+		[Fact]
+		public void StartWarnsOfAMissingSourceThenOfAMissingDestination()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				MainWindow.WriteMessage(Path.Combine(window.Folder, "a.msg"), "A");
+				window.Answer(DialogResult.OK);
+				window.Click("button_Start");
+				window.ChooseFolder(window.Folder);
+				window.Click("button_Browse");
+				window.Answer(DialogResult.OK);
+				window.Click("button_Start");
+				Assert.Equal(new[] { "Please Select Source Folder.", "Browse For Folder", "Please select Destination." }, window.Shown);
+			}
+		}
+
+		[Fact]
+		public void AboutOpensAndCloses()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				window.Answer(DialogResult.OK);
+				window.Click("button_About");
+				Assert.Equal(new[] { "About" }, window.Shown);
+				Assert.Single(Application.OpenForms);
+			}
+		}
+	}
+}
