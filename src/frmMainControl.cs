@@ -568,10 +568,9 @@ namespace Mbox2Pst
 					return;
 				}
 
-				// The timestamp uses a 12-hour clock (hh) with no AM/PM marker, so runs twelve
-				// hours apart on the same day map to the same folder name. CreateDirectory then
-				// reuses the existing folder.
-				string str = DateTime.Now.ToString("dd-MM-yy_hh-mm");
+				// The timestamp uses a 24-hour clock (HH), so runs in one minute share a folder
+				// name and CreateDirectory then reuses the existing folder.
+				string str = DateTime.Now.ToString("dd-MM-yy_HH-mm");
 				string selectedPath = this.folderBrowserDialog1.SelectedPath;
 				selectedPath = selectedPath + Path.DirectorySeparatorChar + "Mail_" + str;
 				DirectoryInfo directoryInfo = Directory.CreateDirectory(selectedPath);
@@ -586,7 +585,7 @@ namespace Mbox2Pst
 			this.Remove_File = string.Empty;
 			this.textBox_Destination.Text = string.Empty;
 			DateTime now1 = DateTime.Now;
-			string str1 = now1.ToString("dd-MM-yy_hh-mm");
+			string str1 = now1.ToString("dd-MM-yy_HH-mm");
 			string str2 = "MAIL_" + str1;
 			this.Remove_File = str2;
 			this.saveFileDialog1.FileName = str2;
@@ -886,7 +885,7 @@ namespace Mbox2Pst
 					// The last segment of the source path names the top-level folder in the new
 					// store, so a source of C:\Mail gives a folder named Mail. This runs on every
 					// pass, so each message starts again from that folder before descending.
-					int position = this.Source_Path.LastIndexOf('\\');
+					int position = this.Source_Path.LastIndexOf(Path.DirectorySeparatorChar);
 					if (position != -1)
 					{
 						folderName = this.Source_Path.Substring(position + 1);
@@ -912,13 +911,13 @@ namespace Mbox2Pst
 					// with Source_Path. For example, a source of C:\Mail (length 7) and a file
 					// C:\Mail\A\B\x.msg give A\B\x.msg.
 					string relativePath = this.totalfiles[index].ToString().Substring(sourceLength + 1);
-					position = this.Source_Path.LastIndexOf('\\');
+					position = this.Source_Path.LastIndexOf(Path.DirectorySeparatorChar);
 					// Walks the relative path one directory level per pass, descending into or
 					// creating a matching subfolder each time. The loop ends when no separator
 					// remains, leaving only the file name. For A\B\x.msg, folder ends at A then B.
 					while (position != -1)
 					{
-						position = relativePath.IndexOf('\\');
+						position = relativePath.IndexOf(Path.DirectorySeparatorChar);
 						if (position == -1)
 						{
 							break;
@@ -1028,7 +1027,7 @@ namespace Mbox2Pst
 					}
 
 					string fileName = string.Empty;
-					int position = this.totalfiles[index].ToString().LastIndexOf('\\');
+					int position = this.totalfiles[index].ToString().LastIndexOf(Path.DirectorySeparatorChar);
 					if (position != -1)
 					{
 						fileName = this.totalfiles[index].ToString().Substring(position + 1);
@@ -1041,14 +1040,14 @@ namespace Mbox2Pst
 
 					string outputFolder = string.Empty;
 					string folderName = string.Empty;
-					position = this.Source_Path.LastIndexOf('\\');
+					position = this.Source_Path.LastIndexOf(Path.DirectorySeparatorChar);
 					if (position != -1)
 					{
 						folderName = this.Source_Path.Substring(position + 1);
 						outputFolder = folderName;
 						try
 						{
-							outputFolder = this.textBox_Destination.Text + '\\' + outputFolder;
+							outputFolder = this.textBox_Destination.Text + Path.DirectorySeparatorChar + outputFolder;
 							if (!Directory.Exists(outputFolder))
 							{
 								DirectoryInfo directoryInfo = Directory.CreateDirectory(outputFolder);
@@ -1067,23 +1066,23 @@ namespace Mbox2Pst
 					// output directory tree. Each pass appends one directory level to outputFolder
 					// and creates it if it does not exist.
 					string relativePath = this.totalfiles[index].ToString().Substring(sourceLength + 1);
-					position = this.Source_Path.LastIndexOf('\\');
+					position = this.Source_Path.LastIndexOf(Path.DirectorySeparatorChar);
 					while (position != -1)
 					{
-						position = relativePath.IndexOf('\\');
+						position = relativePath.IndexOf(Path.DirectorySeparatorChar);
 						if (position == -1)
 						{
 							break;
 						}
 						string subFolderName = relativePath.Substring(0, position);
-						if (!Directory.Exists(outputFolder + '\\' + subFolderName))
+						if (!Directory.Exists(outputFolder + Path.DirectorySeparatorChar + subFolderName))
 						{
-							outputFolder = outputFolder + '\\' + subFolderName;
+							outputFolder = outputFolder + Path.DirectorySeparatorChar + subFolderName;
 							DirectoryInfo directoryInfo = Directory.CreateDirectory(outputFolder);
 						}
 						else
 						{
-							outputFolder = outputFolder + '\\' + subFolderName;
+							outputFolder = outputFolder + Path.DirectorySeparatorChar + subFolderName;
 						}
 						relativePath = relativePath.Remove(0, position + 1);
 					}
@@ -1095,20 +1094,20 @@ namespace Mbox2Pst
 
 					this.UpdateProgress(index + 1);
 					string outputFile = string.Empty;
-					// Any choice other than EML gets a .msg extension. Both branches save with the
-					// default EML save options.
+					// Any choice other than EML gets a .msg extension and is saved as an Outlook
+					// message; EML is saved as MIME.
 					if (!this.radioButton_MSGToEML.Checked)
 					{
-						outputFile = outputFolder + "\\" + fileName + ".msg";
+						outputFile = outputFolder + Path.DirectorySeparatorChar + fileName + ".msg";
 					}
 					else
 					{
-						outputFile = outputFolder + "\\" + fileName + ".eml";
+						outputFile = outputFolder + Path.DirectorySeparatorChar + fileName + ".eml";
 					}
 					try
 					{
 						MailMessage mailMessage = MailMessage.Load(this.totalfiles[index].ToString(), MailMessageLoadOptions.DefaultMsg);
-						mailMessage.Save(outputFile, SaveOptions.DefaultEml);
+						mailMessage.Save(outputFile, this.radioButton_MSGToEML.Checked ? SaveOptions.DefaultEml : SaveOptions.DefaultMsg);
 					}
 					catch
 					{
@@ -1145,7 +1144,7 @@ namespace Mbox2Pst
 			try
 			{
 				string folderName = string.Empty;
-				int position = this.Source_Path.LastIndexOf('\\');
+				int position = this.Source_Path.LastIndexOf(Path.DirectorySeparatorChar);
 				if (position != -1)
 				{
 					folderName = this.Source_Path.Substring(position + 1);
@@ -1157,7 +1156,7 @@ namespace Mbox2Pst
 				// The archive file is named after the last segment of the source path, or
 				// "Mailbox" when the path has no separator. It is written inside the timestamped
 				// destination folder.
-				string outputFile = this.textBox_Destination.Text + "\\" + folderName + ".mbox";
+				string outputFile = this.textBox_Destination.Text + Path.DirectorySeparatorChar + folderName + ".mbox";
 				MboxrdStorageWriter writer = new MboxrdStorageWriter(outputFile, false);
 				int index = 0;
 				while (index < this.totalfiles.Count)
@@ -1359,10 +1358,10 @@ namespace Mbox2Pst
 
 		private string splitFileName(string Filename)
 		{
-			int index = Filename.LastIndexOf("\\");
+			int index = Filename.LastIndexOf(Path.DirectorySeparatorChar);
 			if (index != -1)
 			{
-				// Returns the part after the last backslash. With no backslash, the whole string
+				// Returns the part after the last separator. With no separator, the whole string
 				// is returned.
 				string FileNamenew = Filename.Substring(index + 1, Filename.Length - index - 1);
 				return FileNamenew;
@@ -1372,11 +1371,11 @@ namespace Mbox2Pst
 
 		private string splitFilePath(string Filename)
 		{
-			int index = Filename.LastIndexOf("\\");
+			int index = Filename.LastIndexOf(Path.DirectorySeparatorChar);
 			if (index != -1)
 			{
-				// Returns the part before the last backslash, so C:\Out\a.pst gives C:\Out. With
-				// no backslash, the input is returned unchanged.
+				// Returns the part before the last separator, so C:\Out\a.pst gives C:\Out. With
+				// no separator, the input is returned unchanged.
 				string FileNamenew = Filename.Substring(0, index);
 				return FileNamenew;
 			}

@@ -1,5 +1,6 @@
 // Stand-in for the mail message of the Aspose.Email library: reads an Outlook .msg file
-// through MsgKit and keeps it as a MimeKit message, which it saves as MIME (.eml).
+// through MsgKit and keeps it as a MimeKit message, which it saves as MIME (.eml) or, through
+// MsgKit again, as an Outlook .msg file.
 using System.IO;
 using MimeKit;
 using MsgKit;
@@ -38,7 +39,18 @@ namespace Aspose.Email.Mail
 
 		public void Save(string fileName, SaveOptions options)
 		{
-			this.Mime.WriteTo(fileName);
+			if (options == SaveOptions.DefaultEml)
+			{
+				this.Mime.WriteTo(fileName);
+				return;
+			}
+			using (MemoryStream mime = new MemoryStream())
+			using (FileStream output = File.Create(fileName))
+			{
+				this.Mime.WriteTo(mime);
+				mime.Position = 0;
+				Converter.ConvertEmlToMsg(mime, output);
+			}
 		}
 
 		#endregion Methods
@@ -52,5 +64,6 @@ namespace Aspose.Email.Mail
 	public sealed class SaveOptions
 	{
 		public static readonly SaveOptions DefaultEml = new SaveOptions();
+		public static readonly SaveOptions DefaultMsg = new SaveOptions();
 	}
 }

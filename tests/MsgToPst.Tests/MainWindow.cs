@@ -71,6 +71,46 @@ namespace MsgToPst.Tests
 			this.Get<Button>(button).PerformClick();
 		}
 
+		public void Choose(string radioButton)
+		{
+			this.Get<RadioButton>(radioButton).PerformClick();
+		}
+
+		// Writes count messages under Folder/Mail, alternately in Mail and in Mail/Sub, and selects
+		// Mail as the source folder.
+		public string SelectSource(int count)
+		{
+			string source = Path.Combine(this.Folder, "Mail");
+			for (int index = 0; index < count; index++)
+			{
+				WriteMessage(Path.Combine(source, index % 2 == 0 ? string.Empty : "Sub", "m" + index + ".msg"), "Message " + index);
+			}
+			this.ChooseFolder(source);
+			this.Click("button_Browse");
+			return source;
+		}
+
+		// Chooses a folder destination for the checked format and returns the folder it creates.
+		public string SelectDestinationFolder()
+		{
+			this.ChooseFolder(this.Folder);
+			this.Click("button_Browse2");
+			return this.Get<TextBox>("textBox_Destination").Text;
+		}
+
+		// Clicks Start and waits for the run to end with its result and the trial message, both
+		// answered with OK.
+		public void Convert()
+		{
+			this.Answer(DialogResult.OK);
+			this.Answer(DialogResult.OK);
+			int shown = this.Shown.Count + 2;
+			this.Click("button_Start");
+			this.WaitFor(() => this.Shown.Count == shown);
+			Assert.StartsWith("Conversion completed successfully. Output saved at: ", this.Shown[shown - 2]);
+			Assert.Equal("The trial version converts only the first 25 messages. Please register to convert all messages.", this.Shown[shown - 1]);
+		}
+
 		public void WaitFor(Func<bool> condition)
 		{
 			DateTime end = DateTime.Now.AddSeconds(60);
@@ -112,7 +152,7 @@ namespace MsgToPst.Tests
 			using (MsgKit.Email email = new MsgKit.Email(new MsgKit.Sender("alice@example.com", "Alice"), subject))
 			{
 				email.Recipients.AddTo("bob@example.com", "Bob");
-				email.BodyText = "Body of " + subject;
+				email.BodyText = "Body of " + subject + "\nFrom the sender";
 				email.SentOn = DateTime.UtcNow;
 				email.Save(path);
 			}
@@ -133,6 +173,8 @@ namespace MsgToPst.Tests
 				{
 					FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					this.Shown.Add(text != null ? (string)text.GetValue(dialog) : dialog.Text);
+					// A dialog component shows the same form each time it is opened.
+					dialog.VisibleChanged += (hidden, args) => this.answered.Remove(dialog);
 					this.answers.Dequeue()(dialog);
 				}
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -38,17 +39,20 @@ namespace MsgToPst.Tests
 		{
 			using (MainWindow window = new MainWindow())
 			{
+				// Both stamps are taken at the click, with a 24-hour clock.
+				DateTime before = DateTime.Now;
 				string store = Path.Combine(window.Folder, "store.pst");
 				window.ChooseFile(store);
 				window.Click("button_Browse2");
-				Assert.StartsWith("MAIL_" + DateTime.Now.ToString("dd-MM-yy_"), window.Shown[1]);
 				Assert.Equal(store, window.Get<TextBox>("textBox_Destination").Text);
-
-				window.Get<RadioButton>("radioButton_MSGToMBOX_EML").Checked = true;
+				window.Choose("radioButton_MSGToMBOX_EML");
 				window.ChooseFolder(window.Folder);
 				window.Click("button_Browse2");
 				string destination = window.Get<TextBox>("textBox_Destination").Text;
-				Assert.StartsWith(Path.Combine(window.Folder, "Mail_" + DateTime.Now.ToString("dd-MM-yy_")), destination);
+				string[] stamps = new[] { before.ToString("dd-MM-yy_HH-mm"), DateTime.Now.ToString("dd-MM-yy_HH-mm") };
+
+				Assert.Contains(window.Shown[1], stamps.Select(stamp => "MAIL_" + stamp));
+				Assert.Contains(destination, stamps.Select(stamp => Path.Combine(window.Folder, "Mail_" + stamp)));
 				Assert.True(Directory.Exists(destination));
 			}
 		}
