@@ -74,6 +74,18 @@ namespace MsgToPst.Tests
 		}
 
 		[Fact]
+		public void ClosingAnsweredNoKeepsTheWindowOpen()
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				window.Answer(DialogResult.No);
+				window.Form.Close();
+				Assert.Equal(new[] { "Please select Yes to stop the conversion." }, window.Shown);
+				Assert.True(window.Form.Visible);
+			}
+		}
+
+		[Fact]
 		public void AboutOpensAndCloses()
 		{
 			using (MainWindow window = new MainWindow())
