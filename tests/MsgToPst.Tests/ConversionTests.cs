@@ -103,12 +103,13 @@ namespace MsgToPst.Tests
 				window.SelectSource(20);
 				window.Choose("radioButton_MSGToEML");
 				string output = window.SelectDestinationFolder();
-				window.Click("button_Start");
-				Assert.Equal("Stop", window.Get<Button>("button_Start").Text);
-				window.WaitFor(() => window.Get<Label>("label_Converted").Text != string.Empty);
 				window.Answer(DialogResult.Yes);
 				window.Answer(DialogResult.OK);
 				window.Answer(DialogResult.OK);
+				// The run waits for the window to show its progress, so Stop comes before the
+				// first message is done.
+				window.Click("button_Start");
+				Assert.Equal("Stop", window.Get<Button>("button_Start").Text);
 				window.Click("button_Start");
 				window.WaitFor(() => window.Shown.Count == 5);
 
