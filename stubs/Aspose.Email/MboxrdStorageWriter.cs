@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Aspose.Email.Mail;
@@ -34,12 +35,7 @@ namespace Aspose.Email.Formats.Mbox
 
 		public void WriteMessage(MailMessage message)
 		{
-			MailboxAddress sender = null;
-			foreach (MailboxAddress mailbox in message.Mime.From.Mailboxes)
-			{
-				sender = mailbox;
-				break;
-			}
+			MailboxAddress sender = message.Mime.From.Mailboxes.FirstOrDefault();
 			DateTime date = message.Mime.Date.UtcDateTime;
 			this.writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "From {0} {1:ddd MMM} {2,2} {1:HH:mm:ss yyyy}",
 					sender == null ? "MAILER-DAEMON" : sender.Address, date, date.Day));

@@ -78,7 +78,7 @@ namespace MsgToPst.Tests
 
 		// Writes count messages under Folder/Mail, alternately in Mail and in Mail/Sub, and selects
 		// Mail as the source folder.
-		public string SelectSource(int count)
+		public void SelectSource(int count)
 		{
 			string source = Path.Combine(this.Folder, "Mail");
 			for (int index = 0; index < count; index++)
@@ -87,7 +87,6 @@ namespace MsgToPst.Tests
 			}
 			this.ChooseFolder(source);
 			this.Click("button_Browse");
-			return source;
 		}
 
 		// Chooses a folder destination for the checked format and returns the folder it creates.
@@ -167,13 +166,14 @@ namespace MsgToPst.Tests
 
 		private void AnswerDialogs(object sender, EventArgs e)
 		{
-			foreach (Form dialog in new List<Form>(Application.OpenForms.Cast<Form>()))
+			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToList())
 			{
 				if (dialog.Modal && dialog.Visible && this.answers.Count != 0 && this.answered.Add(dialog))
 				{
 					FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					this.Shown.Add(text != null ? (string)text.GetValue(dialog) : dialog.Text);
-					// A dialog component shows the same form each time it is opened.
+					// A dialog component shows the same form each time it is opened, and may
+					// reopen it between two ticks.
 					dialog.VisibleChanged += (hidden, args) => this.answered.Remove(dialog);
 					this.answers.Dequeue()(dialog);
 				}

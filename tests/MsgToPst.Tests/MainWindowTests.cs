@@ -62,11 +62,9 @@ namespace MsgToPst.Tests
 		{
 			using (MainWindow window = new MainWindow())
 			{
-				MainWindow.WriteMessage(Path.Combine(window.Folder, "a.msg"), "A");
 				window.Answer(DialogResult.OK);
 				window.Click("button_Start");
-				window.ChooseFolder(window.Folder);
-				window.Click("button_Browse");
+				window.SelectSource(1);
 				window.Answer(DialogResult.OK);
 				window.Click("button_Start");
 				Assert.Equal(new[] { "Please Select Source Folder.", "Browse For Folder", "Please select Destination." }, window.Shown);
