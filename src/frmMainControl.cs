@@ -533,8 +533,7 @@ namespace Mbox2Pst
 					this.totalfiles.Clear();
 					// Every file under the tree is listed and filtered by extension
 					// case-insensitively, so MSG and .Msg files are included too. Any exception,
-					// such as an unreadable subfolder, is swallowed and leaves the list partly
-					// filled.
+					// such as an unreadable subfolder, is shown and leaves the list empty.
 					foreach (string file in Directory.GetFiles(this.textBox_Source.Text.Trim(), "*", SearchOption.AllDirectories))
 					{
 						if (file.ToLower().EndsWith(".msg"))
@@ -551,8 +550,9 @@ namespace Mbox2Pst
 					this.progressBar.Maximum = this.totalfiles.Count;
 				}
 			}
-			catch
+			catch (Exception exception)
 			{
+				DialogResult dialogResult = MessageBox.Show(exception.Message, this.str, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
 
@@ -644,7 +644,10 @@ namespace Mbox2Pst
 						DialogResult result = MessageBox.Show(message, this.str, buttons, MessageBoxIcon.Warning);
 						return;
 					}
-					if (!(this.textBox_Destination.Text.Trim() == string.Empty))
+					// A PST needs a file destination and the other formats a folder, so a
+					// destination chosen before the format was changed is asked for again.
+					if (!(this.textBox_Destination.Text.Trim() == string.Empty) &&
+							(this.Dest_Path == "OutputFile") == this.radioButton_MSGToPST.Checked)
 					{
 						this.MAILTHREAD = null;
 						if (this.Dest_Path == "OUTFolder")
@@ -664,9 +667,6 @@ namespace Mbox2Pst
 								this.button_Browse.Enabled = false;
 								this.button_Browse2.Enabled = false;
 							}
-							// If the OUTFolder branch matched no radio button, MAILTHREAD is still
-							// null here and Start throws. The catch below then shows the
-							// exception.
 							this.MAILTHREAD.Start();
 						}
 						else if (this.Dest_Path == "OutputFile")
@@ -705,8 +705,7 @@ namespace Mbox2Pst
 			{
 				foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcesses())
 				{
-					string processname = process.ProcessName.ToLower();
-					if (processname.Contains("msg"))
+					if (process.Id == System.Diagnostics.Process.GetCurrentProcess().Id)
 					{
 						process.Kill();
 					}
@@ -740,8 +739,7 @@ namespace Mbox2Pst
 			{
 				foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcesses())
 				{
-					string processname = process.ProcessName.ToLower();
-					if (processname.Contains("msg"))
+					if (process.Id == System.Diagnostics.Process.GetCurrentProcess().Id)
 					{
 						process.Kill();
 					}
@@ -859,9 +857,10 @@ namespace Mbox2Pst
 
 		private void MSGToPST()
 		{
+			PersonalStorage pst = null;
 			try
 			{
-				PersonalStorage pst = PersonalStorage.Create(this.textBox_Destination.Text.Trim(), FileFormatVersion.Unicode);
+				pst = PersonalStorage.Create(this.textBox_Destination.Text.Trim(), FileFormatVersion.Unicode);
 				pst.Store.ChangeDisplayName(this.Remove_File);
 				ArrayList folders = new ArrayList();
 				folders.Add("Inbox");
@@ -871,8 +870,9 @@ namespace Mbox2Pst
 				folders.Add("Deleted Items");
 				folders.Add("Junk E-mail");
 				folders.Add("Calendar");
-				int sourceLength = this.Source_Path.Length;
+				int sourceLength = this.Source_Path.TrimEnd(Path.DirectorySeparatorChar).Length;
 				int index = 0;
+				int failed = 0;
 				while (index < this.totalfiles.Count)
 				{
 					if (this.bStop)
@@ -894,16 +894,16 @@ namespace Mbox2Pst
 						// of the same type.
 						try
 						{
-							folder = pst.CreatePredefinedFolder(folderName, StandardIpmFolder.Appointments);
+							folder = pst.CreatePredefinedFolder(folderName, StandardIpmFolder.Inbox);
 						}
 						catch
 						{
-							folder = pst.GetPredefinedFolder(StandardIpmFolder.Appointments);
+							folder = pst.GetPredefinedFolder(StandardIpmFolder.Inbox);
 						}
 					}
 					else
 					{
-						folder = pst.CreatePredefinedFolder("Inbox", StandardIpmFolder.Appointments);
+						folder = pst.CreatePredefinedFolder("Inbox", StandardIpmFolder.Inbox);
 					}
 
 					// Path of the message relative to the source folder; the +1 skips the
@@ -958,8 +958,9 @@ namespace Mbox2Pst
 					}
 					catch
 					{
+						failed++;
 					}
-					this.UpdateConverted(index + 1);
+					this.UpdateConverted(index + 1 - failed);
 					index++;
 				}
 
@@ -981,6 +982,10 @@ namespace Mbox2Pst
 				if (this.bStop)
 				{
 					message = "Conversion stopped.";
+				}
+				else if (failed != 0)
+				{
+					message = "Conversion completed. Messages that could not be converted: " + failed.ToString() + ".";
 				}
 				else
 				{
@@ -1009,6 +1014,11 @@ namespace Mbox2Pst
 			}
 			catch (Exception exception)
 			{
+				if (pst != null)
+				{
+					pst.Dispose();
+				}
+				this.Resetvalue();
 				DialogResult dialogResult = MessageBox.Show(exception.Message);
 			}
 		}
@@ -1017,8 +1027,9 @@ namespace Mbox2Pst
 		{
 			try
 			{
-				int sourceLength = this.Source_Path.Length;
+				int sourceLength = this.Source_Path.TrimEnd(Path.DirectorySeparatorChar).Length;
 				int index = 0;
+				int failed = 0;
 				while (index < this.totalfiles.Count)
 				{
 					if (this.bStop)
@@ -1111,8 +1122,9 @@ namespace Mbox2Pst
 					}
 					catch
 					{
+						failed++;
 					}
-					this.UpdateConverted(index + 1);
+					this.UpdateConverted(index + 1 - failed);
 					index++;
 				}
 
@@ -1120,6 +1132,10 @@ namespace Mbox2Pst
 				if (this.bStop)
 				{
 					message = "Conversion stopped.";
+				}
+				else if (failed != 0)
+				{
+					message = "Conversion completed. Messages that could not be converted: " + failed.ToString() + ".";
 				}
 				else
 				{
@@ -1134,8 +1150,10 @@ namespace Mbox2Pst
 					TopMostMessageBox.Show(message, this.str);
 				}
 			}
-			catch
+			catch (Exception exception)
 			{
+				this.Resetvalue();
+				DialogResult dialogResult = MessageBox.Show(exception.Message);
 			}
 		}
 
@@ -1159,6 +1177,7 @@ namespace Mbox2Pst
 				string outputFile = this.textBox_Destination.Text + Path.DirectorySeparatorChar + folderName + ".mbox";
 				MboxrdStorageWriter writer = new MboxrdStorageWriter(outputFile, false);
 				int index = 0;
+				int failed = 0;
 				while (index < this.totalfiles.Count)
 				{
 					// The MBOX path checks the stop flag and the trial limit together before any
@@ -1177,8 +1196,9 @@ namespace Mbox2Pst
 					}
 					catch
 					{
+						failed++;
 					}
-					this.UpdateConverted(index + 1);
+					this.UpdateConverted(index + 1 - failed);
 					index++;
 				}
 				// The writer is disposed here only when the loop ends normally. On an exception
@@ -1189,6 +1209,10 @@ namespace Mbox2Pst
 				if (this.bStop)
 				{
 					message = "Conversion stopped.";
+				}
+				else if (failed != 0)
+				{
+					message = "Conversion completed. Messages that could not be converted: " + failed.ToString() + ".";
 				}
 				else
 				{
@@ -1203,8 +1227,10 @@ namespace Mbox2Pst
 					DialogResult trialResult = TopMostMessageBox.Show(message, this.str);
 				}
 			}
-			catch
+			catch (Exception exception)
 			{
+				this.Resetvalue();
+				DialogResult dialogResult = MessageBox.Show(exception.Message);
 			}
 		}
 

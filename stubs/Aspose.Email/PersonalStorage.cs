@@ -1,6 +1,7 @@
 // Stand-in for the PST store of the Aspose.Email library. No served package writes the PST
-// format, so this keeps the store's folder tree and messages in memory and, on Dispose,
-// writes them to the file as plain text in place of a PST file.
+// format, so this opens the file on Create, keeps the store's folder tree, each folder's kind and
+// its messages in memory and, on Dispose, writes them to the file as plain text in place of a
+// PST file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,14 +16,15 @@ namespace Aspose.Email.Outlook.Pst
 
 	public enum StandardIpmFolder
 	{
-		Appointments
+		Appointments,
+		Inbox
 	}
 
 	public sealed class PersonalStorage : IDisposable
 	{
 		#region Data Members
 
-		private readonly string path;
+		private StreamWriter writer;
 		private readonly Dictionary<StandardIpmFolder, FolderInfo> predefinedFolders = new Dictionary<StandardIpmFolder, FolderInfo>();
 
 		#endregion Data Members
@@ -31,9 +33,9 @@ namespace Aspose.Email.Outlook.Pst
 
 		private PersonalStorage(string path)
 		{
-			this.path = path;
+			this.writer = new StreamWriter(path);
 			this.Store = new MessageStore();
-			this.RootFolder = new FolderInfo(string.Empty);
+			this.RootFolder = new FolderInfo(string.Empty, "IPF.Note");
 		}
 
 		#endregion Constructor
@@ -59,7 +61,8 @@ namespace Aspose.Email.Outlook.Pst
 			{
 				throw new InvalidOperationException("The store already has its " + folderType + " folder.");
 			}
-			FolderInfo folder = this.RootFolder.AddSubFolder(name);
+			FolderInfo folder = new FolderInfo(name, folderType == StandardIpmFolder.Appointments ? "IPF.Appointment" : "IPF.Note");
+			this.RootFolder.SubFolders.Add(folder);
 			this.predefinedFolders.Add(folderType, folder);
 			return folder;
 		}
@@ -73,8 +76,13 @@ namespace Aspose.Email.Outlook.Pst
 
 		public void Dispose()
 		{
-			using (StreamWriter writer = new StreamWriter(this.path))
+			if (this.writer == null)
 			{
+				return;
+			}
+			using (StreamWriter writer = this.writer)
+			{
+				this.writer = null;
 				writer.WriteLine("# Plain-text stand-in for a PST store: its folders and messages.");
 				writer.WriteLine(this.Store.DisplayName);
 				foreach (FolderInfo folder in this.RootFolder.SubFolders)
@@ -110,15 +118,18 @@ namespace Aspose.Email.Outlook.Pst
 		#region Data Members
 
 		private readonly string name;
+		// The kind of item the folder holds: IPF.Note for mail, IPF.Appointment for a calendar.
+		private readonly string containerClass;
 		private readonly List<string> messages = new List<string>();
 
 		#endregion Data Members
 
 		#region Constructor
 
-		internal FolderInfo(string name)
+		internal FolderInfo(string name, string containerClass)
 		{
 			this.name = name;
+			this.containerClass = containerClass;
 			this.SubFolders = new List<FolderInfo>();
 		}
 
@@ -139,7 +150,7 @@ namespace Aspose.Email.Outlook.Pst
 
 		public FolderInfo AddSubFolder(string name)
 		{
-			FolderInfo folder = new FolderInfo(name);
+			FolderInfo folder = new FolderInfo(name, "IPF.Note");
 			this.SubFolders.Add(folder);
 			return folder;
 		}
@@ -154,7 +165,7 @@ namespace Aspose.Email.Outlook.Pst
 		internal void Write(TextWriter writer, string parentPath)
 		{
 			string folderPath = parentPath + "/" + this.name;
-			writer.WriteLine(folderPath);
+			writer.WriteLine(folderPath + "\t" + this.containerClass);
 			foreach (string message in this.messages)
 			{
 				writer.WriteLine("\t" + message);

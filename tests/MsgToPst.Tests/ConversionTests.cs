@@ -14,16 +14,16 @@ namespace MsgToPst.Tests
 			using (MainWindow window = new MainWindow())
 			{
 				window.SelectSource(3);
-				string store = Path.Combine(window.Folder, "out.pst");
-				window.ChooseFile(store);
-				window.Click("button_Browse2");
+				string store = window.SelectDestination();
 				window.Convert();
 
+				// Each folder line ends with the kind of item the folder holds; all are mail folders.
 				string[] lines = File.ReadAllLines(store);
 				string[] folders = lines.Where(line => line.StartsWith("/")).ToArray();
-				Assert.Equal(new[] { "/Mail", "/Mail/Sub", "/Inbox", "/Outbox", "/Sent Items", "/Drafts", "/Deleted Items", "/Junk E-mail", "/Calendar" }, folders);
-				string folder = null;
-				string[] messages = lines.Select(line => line.StartsWith("/") ? folder = line : line.StartsWith("\t") ? folder + ":" + line.Split('\t')[2] : null)
+				Assert.Equal(new[] { "/Mail", "/Mail/Sub", "/Inbox", "/Outbox", "/Sent Items", "/Drafts", "/Deleted Items", "/Junk E-mail", "/Calendar" }
+						.Select(folder => folder + "\tIPF.Note"), folders);
+				string current = null;
+				string[] messages = lines.Select(line => line.StartsWith("/") ? current = line.Split('\t')[0] : line.StartsWith("\t") ? current + ":" + line.Split('\t')[2] : null)
 						.Where(line => line != null && line.Contains(":")).OrderBy(line => line).ToArray();
 				Assert.Equal(new[] { "/Mail/Sub:Message 1", "/Mail:Message 0", "/Mail:Message 2" }, messages);
 			}
@@ -36,7 +36,7 @@ namespace MsgToPst.Tests
 			{
 				window.SelectSource(3);
 				window.Choose("radioButton_MSGToEML");
-				string output = Path.Combine(window.SelectDestinationFolder(), "Mail");
+				string output = Path.Combine(window.SelectDestination(), "Mail");
 				window.Convert();
 
 				Assert.Equal(new[] { "Sub/m1.eml", "m0.eml", "m2.eml" }, Directory.GetFiles(output, "*", SearchOption.AllDirectories)
@@ -52,7 +52,7 @@ namespace MsgToPst.Tests
 			{
 				window.SelectSource(2);
 				window.Choose("radioButton_MSGToMSG_EML");
-				string output = Path.Combine(window.SelectDestinationFolder(), "Mail");
+				string output = Path.Combine(window.SelectDestination(), "Mail");
 				window.Convert();
 
 				Assert.Equal(2, Directory.GetFiles(output, "*", SearchOption.AllDirectories).Length);
@@ -72,7 +72,7 @@ namespace MsgToPst.Tests
 			{
 				window.SelectSource(3);
 				window.Choose("radioButton_MSGToMBOX_EML");
-				string output = window.SelectDestinationFolder();
+				string output = window.SelectDestination();
 				window.Convert();
 
 				string[] lines = File.ReadAllLines(Path.Combine(output, "Mail.mbox"));
@@ -88,10 +88,57 @@ namespace MsgToPst.Tests
 			{
 				window.SelectSource(30);
 				window.Choose("radioButton_MSGToEML");
-				string output = window.SelectDestinationFolder();
+				string output = window.SelectDestination();
 				window.Convert();
 
 				Assert.Equal(25, Directory.GetFiles(output, "*.eml", SearchOption.AllDirectories).Length);
+			}
+		}
+
+		[Theory]
+		[InlineData("radioButton_MSGToPST")]
+		[InlineData("radioButton_MSGToEML")]
+		[InlineData("radioButton_MSGToMBOX_EML")]
+		public void AMessageThatCannotBeReadIsNotReportedAsConverted(string format)
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				Directory.CreateDirectory(Path.Combine(window.Folder, "Mail"));
+				File.WriteAllText(Path.Combine(window.Folder, "Mail", "broken.msg"), "not an Outlook message");
+				window.SelectSource(2);
+				window.Choose(format);
+				window.SelectDestination();
+				window.Convert("Conversion completed. Messages that could not be converted: 1.");
+			}
+		}
+
+		[Theory]
+		[InlineData("radioButton_MSGToPST")]
+		[InlineData("radioButton_MSGToEML")]
+		[InlineData("radioButton_MSGToMBOX_EML")]
+		public void ADestinationThatCannotBeWrittenIsReportedAndTheFormResets(string format)
+		{
+			using (MainWindow window = new MainWindow())
+			{
+				window.SelectSource(2);
+				window.Choose(format);
+				string destination = window.SelectDestination();
+				// A file now stands where the destination folder was, or a folder where the store goes.
+				if (Directory.Exists(destination))
+				{
+					Directory.Delete(destination);
+					File.WriteAllText(destination, string.Empty);
+				}
+				else
+				{
+					Directory.CreateDirectory(destination);
+				}
+				window.Answer(DialogResult.OK);
+				int shown = window.Shown.Count + 1;
+				window.Click("button_Start");
+				window.WaitFor(() => window.Shown.Count == shown && window.Get<Button>("button_Start").Text == "<<Stop");
+
+				Assert.DoesNotContain("Conversion", window.Shown[shown - 1]);
 			}
 		}
 
@@ -102,7 +149,7 @@ namespace MsgToPst.Tests
 			{
 				window.SelectSource(20);
 				window.Choose("radioButton_MSGToEML");
-				string output = window.SelectDestinationFolder();
+				string output = window.SelectDestination();
 				window.Answer(DialogResult.Yes);
 				window.Answer(DialogResult.OK);
 				window.Answer(DialogResult.OK);

@@ -89,24 +89,32 @@ namespace MsgToPst.Tests
 			this.Click("button_Browse");
 		}
 
-		// Chooses a folder destination for the checked format and returns the folder it creates.
-		public string SelectDestinationFolder()
+		// Chooses a destination for the checked format, out.pst for PST and a folder for the others,
+		// and returns the file or the folder it creates.
+		public string SelectDestination()
 		{
-			this.ChooseFolder(this.Folder);
+			if (this.Get<RadioButton>("radioButton_MSGToPST").Checked)
+			{
+				this.ChooseFile(Path.Combine(this.Folder, "out.pst"));
+			}
+			else
+			{
+				this.ChooseFolder(this.Folder);
+			}
 			this.Click("button_Browse2");
 			return this.Get<TextBox>("textBox_Destination").Text;
 		}
 
 		// Clicks Start and waits for the run to end with its result and the trial message, both
 		// answered with OK.
-		public void Convert()
+		public void Convert(string result = "Conversion completed successfully.")
 		{
 			this.Answer(DialogResult.OK);
 			this.Answer(DialogResult.OK);
 			int shown = this.Shown.Count + 2;
 			this.Click("button_Start");
 			this.WaitFor(() => this.Shown.Count == shown);
-			Assert.StartsWith("Conversion completed successfully. Output saved at: ", this.Shown[shown - 2]);
+			Assert.StartsWith(result + " Output saved at: ", this.Shown[shown - 2]);
 			Assert.Equal("The trial version converts only the first 25 messages. Please register to convert all messages.", this.Shown[shown - 1]);
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -67,7 +68,13 @@ namespace MsgToPst.Tests
 				window.SelectSource(1);
 				window.Answer(DialogResult.OK);
 				window.Click("button_Start");
-				Assert.Equal(new[] { "Please Select Source Folder.", "Browse For Folder", "Please select Destination." }, window.Shown);
+				// A folder destination chosen for MBOX does not do for PST.
+				window.Choose("radioButton_MSGToMBOX_EML");
+				window.SelectDestination();
+				window.Choose("radioButton_MSGToPST");
+				window.Answer(DialogResult.OK);
+				window.Click("button_Start");
+				Assert.Equal(new[] { "Please Select Source Folder.", "Browse For Folder", "Please select Destination.", "Browse For Folder", "Please select Destination." }, window.Shown);
 			}
 		}
 
@@ -80,6 +87,55 @@ namespace MsgToPst.Tests
 				window.Form.Close();
 				Assert.Equal(new[] { "Please select Yes to stop the conversion." }, window.Shown);
 				Assert.True(window.Form.Visible);
+			}
+		}
+
+		[Fact]
+		public void ExitAnsweredYesEndsTheProgramAndNoOtherProcess()
+		{
+			// Another program whose name holds "msg", started before this one.
+			string other = Path.Combine(Path.GetTempPath(), "msgviewer");
+			File.Copy("/bin/sleep", other, true);
+			ProcessStartInfo start = new ProcessStartInfo("mono", "MsgToPst.exe");
+			start.WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "src", "bin", "Debug", "net48");
+			// The program runs on its own, so it is clicked through the display, where windows of
+			// this process's earlier tests may still show.
+			string[] known = Xdotool("search --onlyvisible --name \"Trial|^Yes$\"").Split('\n');
+			using (Process viewer = Process.Start(other, "60"))
+			using (Process program = Process.Start(start))
+			{
+				string window = NewWindow("Trial Version", known);
+				Xdotool("windowraise " + window + " mousemove --window " + window + " 827 497 click 1");
+				string question = NewWindow(" - Trial", known);
+				Xdotool("windowraise " + question + " mousemove --window " + NewWindow("^Yes$", known) + " 10 10 click 1");
+
+				Assert.True(program.WaitForExit(10000));
+				Assert.False(viewer.HasExited);
+				viewer.Kill();
+			}
+		}
+
+		private static string NewWindow(string name, string[] known)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			string window;
+			while ((window = Xdotool("search --onlyvisible --name \"" + name + "\"").Split('\n').Except(known).FirstOrDefault(id => id != string.Empty)) == null)
+			{
+				Assert.True(DateTime.Now < end, "No window named " + name);
+				System.Threading.Thread.Sleep(200);
+			}
+			return window;
+		}
+
+		private static string Xdotool(string arguments)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments);
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			using (Process xdotool = Process.Start(start))
+			{
+				Assert.True(xdotool.WaitForExit(30000));
+				return xdotool.StandardOutput.ReadToEnd().Trim();
 			}
 		}
 
