@@ -35,7 +35,7 @@ namespace Aspose.Email.Outlook.Pst
 		{
 			this.writer = new StreamWriter(path);
 			this.Store = new MessageStore();
-			this.RootFolder = new FolderInfo(string.Empty, "IPF.Note");
+			this.RootFolder = new FolderInfo(string.Empty);
 		}
 
 		#endregion Constructor
@@ -61,8 +61,11 @@ namespace Aspose.Email.Outlook.Pst
 			{
 				throw new InvalidOperationException("The store already has its " + folderType + " folder.");
 			}
-			FolderInfo folder = new FolderInfo(name, folderType == StandardIpmFolder.Appointments ? "IPF.Appointment" : "IPF.Note");
-			this.RootFolder.SubFolders.Add(folder);
+			FolderInfo folder = this.RootFolder.AddSubFolder(name);
+			if (folderType == StandardIpmFolder.Appointments)
+			{
+				folder.ContainerClass = "IPF.Appointment";
+			}
 			this.predefinedFolders.Add(folderType, folder);
 			return folder;
 		}
@@ -118,18 +121,16 @@ namespace Aspose.Email.Outlook.Pst
 		#region Data Members
 
 		private readonly string name;
-		// The kind of item the folder holds: IPF.Note for mail, IPF.Appointment for a calendar.
-		private readonly string containerClass;
 		private readonly List<string> messages = new List<string>();
 
 		#endregion Data Members
 
 		#region Constructor
 
-		internal FolderInfo(string name, string containerClass)
+		internal FolderInfo(string name)
 		{
 			this.name = name;
-			this.containerClass = containerClass;
+			this.ContainerClass = "IPF.Note";
 			this.SubFolders = new List<FolderInfo>();
 		}
 
@@ -138,6 +139,9 @@ namespace Aspose.Email.Outlook.Pst
 		#region Properties
 
 		internal List<FolderInfo> SubFolders { get; private set; }
+
+		// The kind of item the folder holds: IPF.Note for mail, IPF.Appointment for a calendar.
+		internal string ContainerClass { get; set; }
 
 		#endregion Properties
 
@@ -150,7 +154,7 @@ namespace Aspose.Email.Outlook.Pst
 
 		public FolderInfo AddSubFolder(string name)
 		{
-			FolderInfo folder = new FolderInfo(name, "IPF.Note");
+			FolderInfo folder = new FolderInfo(name);
 			this.SubFolders.Add(folder);
 			return folder;
 		}
@@ -165,7 +169,7 @@ namespace Aspose.Email.Outlook.Pst
 		internal void Write(TextWriter writer, string parentPath)
 		{
 			string folderPath = parentPath + "/" + this.name;
-			writer.WriteLine(folderPath + "\t" + this.containerClass);
+			writer.WriteLine(folderPath + "\t" + this.ContainerClass);
 			foreach (string message in this.messages)
 			{
 				writer.WriteLine("\t" + message);
