@@ -188,7 +188,7 @@ namespace Mbox2Pst
 			this.button_RegisterLink.TabIndex = 54;
 			this.button_RegisterLink.Text = "Contact Us";
 			this.button_RegisterLink.UseVisualStyleBackColor = true;
-			this.button_RegisterLink.Click += new EventHandler(this.RegiterLink_Click);
+			this.button_RegisterLink.Click += new EventHandler(this.RegisterLink_Click);
 			// 
 			// saveFileDialog1
 			// 
@@ -216,7 +216,7 @@ namespace Mbox2Pst
 			this.button_Exit.TabIndex = 56;
 			this.button_Exit.Text = "Exit";
 			this.button_Exit.UseVisualStyleBackColor = true;
-			this.button_Exit.Click += new EventHandler(this.button_Stop_Click);
+			this.button_Exit.Click += new EventHandler(this.button_Exit_Click);
 			// 
 			// radioButton_MSGToMSG
 			// 
@@ -314,7 +314,7 @@ namespace Mbox2Pst
 			this.radioButton_MSGToMBOX_EML.TabIndex = 3;
 			this.radioButton_MSGToMBOX_EML.Text = "MBOX";
 			this.radioButton_MSGToMBOX_EML.UseVisualStyleBackColor = true;
-			this.radioButton_MSGToMBOX_EML.Click += new EventHandler(this.radioButton4_CheckedChanged);
+			this.radioButton_MSGToMBOX_EML.Click += new EventHandler(this.radioButton_Format_Click);
 			// 
 			// radioButton_MSGToMSG_EML
 			// 
@@ -327,7 +327,7 @@ namespace Mbox2Pst
 			this.radioButton_MSGToMSG_EML.TabIndex = 2;
 			this.radioButton_MSGToMSG_EML.Text = "MSG";
 			this.radioButton_MSGToMSG_EML.UseVisualStyleBackColor = true;
-			this.radioButton_MSGToMSG_EML.Click += new EventHandler(this.radioButton4_CheckedChanged);
+			this.radioButton_MSGToMSG_EML.Click += new EventHandler(this.radioButton_Format_Click);
 			// 
 			// radioButton_MSGToEML
 			// 
@@ -340,7 +340,7 @@ namespace Mbox2Pst
 			this.radioButton_MSGToEML.TabIndex = 1;
 			this.radioButton_MSGToEML.Text = "EML";
 			this.radioButton_MSGToEML.UseVisualStyleBackColor = true;
-			this.radioButton_MSGToEML.Click += new EventHandler(this.radioButton4_CheckedChanged);
+			this.radioButton_MSGToEML.Click += new EventHandler(this.radioButton_Format_Click);
 			// 
 			// radioButton_MSGToPST
 			// 
@@ -355,7 +355,7 @@ namespace Mbox2Pst
 			this.radioButton_MSGToPST.TabStop = true;
 			this.radioButton_MSGToPST.Text = "PST";
 			this.radioButton_MSGToPST.UseVisualStyleBackColor = true;
-			this.radioButton_MSGToPST.Click += new EventHandler(this.radioButton4_CheckedChanged);
+			this.radioButton_MSGToPST.Click += new EventHandler(this.radioButton_Format_Click);
 			// 
 			// openFileDialog2
 			// 
@@ -696,7 +696,7 @@ namespace Mbox2Pst
 			}
 		}
 
-		private void button_Stop_Click(object sender, EventArgs e)
+		private void button_Exit_Click(object sender, EventArgs e)
 		{
 			string message = "Please select Yes to stop the conversion.";
 			MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -718,7 +718,7 @@ namespace Mbox2Pst
 			System.Diagnostics.Process.Start("MailConvertSerialKeyGen.exe");
 		}
 
-		private void RegiterLink_Click(object sender, EventArgs e)
+		private void RegisterLink_Click(object sender, EventArgs e)
 		{
 			System.Diagnostics.Process p = System.Diagnostics.Process.Start("mailto:support@mailconvert.example");
 		}
@@ -797,7 +797,7 @@ namespace Mbox2Pst
 			this.progressBar.Maximum = this.totalfiles.Count;
 		}
 
-		private void radioButton4_CheckedChanged(object sender, EventArgs e)
+		private void radioButton_Format_Click(object sender, EventArgs e)
 		{
 			bool flag = this.radioButton_MSGToPST.Checked;
 		}
