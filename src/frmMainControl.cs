@@ -58,9 +58,9 @@ namespace Mbox2Pst
 		private OpenFileDialog openFileDialog2;
 
 		private string Source_Path = string.Empty;
-		private string Dest_Path = string.Empty;
+		private string Dest_Type = string.Empty;
 		private string RegKey = string.Empty;
-		private string Remove_File = string.Empty;
+		private string Store_Name = string.Empty;
 		private string SendFlagInPST = string.Empty;
 		private System.Threading.Thread MAILTHREAD = null;
 		private string str = string.Empty;
@@ -577,22 +577,22 @@ namespace Mbox2Pst
 				this.textBox_Destination.Text = selectedPath;
 				// "OUTFolder" and "OutputFile" are the only values button_Start_Click tests. They
 				// select folder output versus a single output file.
-				this.Dest_Path = "OUTFolder";
+				this.Dest_Type = "OUTFolder";
 				return;
 			}
-			// Remove_File keeps the suggested base name. MSGToPST uses it as the display name of
+			// Store_Name keeps the suggested base name. MSGToPST uses it as the display name of
 			// the new store even when the user types a different file name.
-			this.Remove_File = string.Empty;
+			this.Store_Name = string.Empty;
 			this.textBox_Destination.Text = string.Empty;
 			DateTime now1 = DateTime.Now;
 			string str1 = now1.ToString("dd-MM-yy_HH-mm");
 			string str2 = "MAIL_" + str1;
-			this.Remove_File = str2;
+			this.Store_Name = str2;
 			this.saveFileDialog1.FileName = str2;
 			if (this.saveFileDialog1.ShowDialog() == DialogResult.OK)
 			{
 				this.textBox_Destination.Text = this.saveFileDialog1.FileName;
-				this.Dest_Path = "OutputFile";
+				this.Dest_Type = "OutputFile";
 			}
 		}
 
@@ -647,10 +647,10 @@ namespace Mbox2Pst
 					// A PST needs a file destination and the other formats a folder, so a
 					// destination chosen before the format was changed is asked for again.
 					if (!(this.textBox_Destination.Text.Trim() == string.Empty) &&
-							(this.Dest_Path == "OutputFile") == this.radioButton_MSGToPST.Checked)
+							(this.Dest_Type == "OutputFile") == this.radioButton_MSGToPST.Checked)
 					{
 						this.MAILTHREAD = null;
-						if (this.Dest_Path == "OUTFolder")
+						if (this.Dest_Type == "OUTFolder")
 						{
 							if (this.radioButton_MSGToEML.Checked || this.radioButton_MSGToMSG_EML.Checked)
 							{
@@ -669,7 +669,7 @@ namespace Mbox2Pst
 							}
 							this.MAILTHREAD.Start();
 						}
-						else if (this.Dest_Path == "OutputFile")
+						else if (this.Dest_Type == "OutputFile")
 						{
 							this.MAILTHREAD = new Thread(this.MSGToPST);
 							if (this.MAILTHREAD != null)
@@ -861,7 +861,7 @@ namespace Mbox2Pst
 			try
 			{
 				pst = PersonalStorage.Create(this.textBox_Destination.Text.Trim(), FileFormatVersion.Unicode);
-				pst.Store.ChangeDisplayName(this.Remove_File);
+				pst.Store.ChangeDisplayName(this.Store_Name);
 				ArrayList folders = new ArrayList();
 				folders.Add("Inbox");
 				folders.Add("Outbox");
