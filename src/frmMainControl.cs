@@ -517,8 +517,7 @@ namespace Mbox2Pst
 
 		private void button_About_Click(object sender, EventArgs e)
 		{
-			About about = new About();
-			DialogResult dialogResult = about.ShowDialog();
+			new About().ShowDialog();
 		}
 
 		private void button_Browse_Click(object sender, EventArgs e)
@@ -552,7 +551,7 @@ namespace Mbox2Pst
 			}
 			catch (Exception exception)
 			{
-				DialogResult dialogResult = MessageBox.Show(exception.Message, this.str, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(exception.Message, this.str, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
 
@@ -570,10 +569,9 @@ namespace Mbox2Pst
 
 				// The timestamp uses a 24-hour clock (HH), so runs in one minute share a folder
 				// name and CreateDirectory then reuses the existing folder.
-				string str = DateTime.Now.ToString("dd-MM-yy_HH-mm");
 				string selectedPath = this.folderBrowserDialog1.SelectedPath;
-				selectedPath = selectedPath + Path.DirectorySeparatorChar + "Mail_" + str;
-				DirectoryInfo directoryInfo = Directory.CreateDirectory(selectedPath);
+				selectedPath = selectedPath + Path.DirectorySeparatorChar + "Mail_" + DateTime.Now.ToString("dd-MM-yy_HH-mm");
+				Directory.CreateDirectory(selectedPath);
 				this.textBox_Destination.Text = selectedPath;
 				// "OUTFolder" and "OutputFile" are the only values button_Start_Click tests. They
 				// select folder output versus a single output file.
@@ -584,11 +582,8 @@ namespace Mbox2Pst
 			// the new store even when the user types a different file name.
 			this.Store_Name = string.Empty;
 			this.textBox_Destination.Text = string.Empty;
-			DateTime now1 = DateTime.Now;
-			string str1 = now1.ToString("dd-MM-yy_HH-mm");
-			string str2 = "MAIL_" + str1;
-			this.Store_Name = str2;
-			this.saveFileDialog1.FileName = str2;
+			this.Store_Name = "MAIL_" + DateTime.Now.ToString("dd-MM-yy_HH-mm");
+			this.saveFileDialog1.FileName = this.Store_Name;
 			if (this.saveFileDialog1.ShowDialog() == DialogResult.OK)
 			{
 				this.textBox_Destination.Text = this.saveFileDialog1.FileName;
@@ -641,7 +636,7 @@ namespace Mbox2Pst
 					{
 						string message = "Please Select Source Folder.";
 						MessageBoxButtons buttons = MessageBoxButtons.OK;
-						DialogResult result = MessageBox.Show(message, this.str, buttons, MessageBoxIcon.Warning);
+						MessageBox.Show(message, this.str, buttons, MessageBoxIcon.Warning);
 						return;
 					}
 					// A PST needs a file destination and the other formats a folder, so a
@@ -685,7 +680,7 @@ namespace Mbox2Pst
 					{
 						string message = "Please select Destination.";
 						MessageBoxButtons buttons = MessageBoxButtons.OK;
-						DialogResult result = MessageBox.Show(message, this.str, buttons, MessageBoxIcon.Warning);
+						MessageBox.Show(message, this.str, buttons, MessageBoxIcon.Warning);
 						return;
 					}
 				}
@@ -720,7 +715,7 @@ namespace Mbox2Pst
 
 		private void RegisterLink_Click(object sender, EventArgs e)
 		{
-			System.Diagnostics.Process p = System.Diagnostics.Process.Start("mailto:support@mailconvert.example");
+			System.Diagnostics.Process.Start("mailto:support@mailconvert.example");
 		}
 
 		private void button_Activate_Click(object sender, EventArgs e)
@@ -799,7 +794,6 @@ namespace Mbox2Pst
 
 		private void radioButton_Format_Click(object sender, EventArgs e)
 		{
-			bool flag = this.radioButton_MSGToPST.Checked;
 		}
 
 		private bool CheckRegistration()
@@ -953,7 +947,7 @@ namespace Mbox2Pst
 						{
 							MailMessage mailMessage = MailMessage.Load(this.totalfiles[index].ToString(), MailMessageLoadOptions.DefaultMsg);
 							MapiMessage mapiMessage = MapiMessage.FromMailMessage(mailMessage);
-							string entryId = folder.AddMessage(mapiMessage);
+							folder.AddMessage(mapiMessage);
 						}
 					}
 					catch
@@ -1006,7 +1000,7 @@ namespace Mbox2Pst
 				{
 					// Opens the directory that contains the output file. Any failure here is
 					// ignored.
-					System.Diagnostics.Process process = System.Diagnostics.Process.Start(this.splitFilePath(outputPath));
+					System.Diagnostics.Process.Start(this.splitFilePath(outputPath));
 				}
 				catch
 				{
@@ -1019,7 +1013,7 @@ namespace Mbox2Pst
 					pst.Dispose();
 				}
 				this.Resetvalue();
-				DialogResult dialogResult = MessageBox.Show(exception.Message);
+				MessageBox.Show(exception.Message);
 			}
 		}
 
@@ -1061,7 +1055,7 @@ namespace Mbox2Pst
 							outputFolder = this.textBox_Destination.Text + Path.DirectorySeparatorChar + outputFolder;
 							if (!Directory.Exists(outputFolder))
 							{
-								DirectoryInfo directoryInfo = Directory.CreateDirectory(outputFolder);
+								Directory.CreateDirectory(outputFolder);
 							}
 						}
 						catch
@@ -1089,7 +1083,7 @@ namespace Mbox2Pst
 						if (!Directory.Exists(outputFolder + Path.DirectorySeparatorChar + subFolderName))
 						{
 							outputFolder = outputFolder + Path.DirectorySeparatorChar + subFolderName;
-							DirectoryInfo directoryInfo = Directory.CreateDirectory(outputFolder);
+							Directory.CreateDirectory(outputFolder);
 						}
 						else
 						{
@@ -1143,7 +1137,7 @@ namespace Mbox2Pst
 				}
 				message += " Output saved at: " + this.textBox_Destination.Text.Trim();
 				this.Resetvalue();
-				DialogResult result = TopMostMessageBox.Show(message, this.str);
+				TopMostMessageBox.Show(message, this.str);
 				if (this.Trail_License)
 				{
 					message = "The trial version converts only the first 25 messages. Please register to convert all messages.";
@@ -1153,7 +1147,7 @@ namespace Mbox2Pst
 			catch (Exception exception)
 			{
 				this.Resetvalue();
-				DialogResult dialogResult = MessageBox.Show(exception.Message);
+				MessageBox.Show(exception.Message);
 			}
 		}
 
@@ -1220,7 +1214,7 @@ namespace Mbox2Pst
 				}
 				message += " Output saved at: " + this.textBox_Destination.Text.Trim();
 				this.Resetvalue();
-				DialogResult result = TopMostMessageBox.Show(message, this.str);
+				TopMostMessageBox.Show(message, this.str);
 				if (this.Trail_License)
 				{
 					message = "The trial version converts only the first 25 messages. Please register to convert all messages.";
@@ -1230,7 +1224,7 @@ namespace Mbox2Pst
 			catch (Exception exception)
 			{
 				this.Resetvalue();
-				DialogResult dialogResult = MessageBox.Show(exception.Message);
+				MessageBox.Show(exception.Message);
 			}
 		}
 
@@ -1260,7 +1254,7 @@ namespace Mbox2Pst
 				return;
 			}
 			ProgressDelegate d = new ProgressDelegate(this.UpdateProgress);
-			object result = this.Invoke(d, new object[] { Total });
+			this.Invoke(d, new object[] { Total });
 		}
 
 		private void UpdateConverted(int Total)
@@ -1276,7 +1270,7 @@ namespace Mbox2Pst
 				else
 				{
 					ConvertedDelegate d = new ConvertedDelegate(this.UpdateConverted);
-					object result = this.Invoke(d, new object[] { Total });
+					this.Invoke(d, new object[] { Total });
 				}
 			}
 			catch
@@ -1308,9 +1302,7 @@ namespace Mbox2Pst
 				else if (Total != -2)
 				{
 					this.label_FlatResult.Visible = true;
-					string text = string.Empty;
-					text = text + Total.ToString() + " messages converted";
-					this.label_FlatResult.Text = text;
+					this.label_FlatResult.Text = Total.ToString() + " messages converted";
 					this.label_FlatResult.Location = new Point(476, 396);
 				}
 			}
@@ -1389,8 +1381,7 @@ namespace Mbox2Pst
 			{
 				// Returns the part after the last separator. With no separator, the whole string
 				// is returned.
-				string FileNamenew = Filename.Substring(index + 1, Filename.Length - index - 1);
-				return FileNamenew;
+				return Filename.Substring(index + 1, Filename.Length - index - 1);
 			}
 			return Filename;
 		}
@@ -1402,8 +1393,7 @@ namespace Mbox2Pst
 			{
 				// Returns the part before the last separator, so C:\Out\a.pst gives C:\Out. With
 				// no separator, the input is returned unchanged.
-				string FileNamenew = Filename.Substring(0, index);
-				return FileNamenew;
+				return Filename.Substring(0, index);
 			}
 			return Filename;
 		}
