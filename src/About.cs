@@ -38,7 +38,7 @@ namespace Mbox2Pst
 			// label_Product
 			// 
 			this.label_Product.AutoSize = true;
-			this.label_Product.Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.label_Product.Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.label_Product.Location = new Point(20, 20);
 			this.label_Product.Name = "label_Product";
 			this.label_Product.Size = new Size(180, 18);
@@ -48,7 +48,7 @@ namespace Mbox2Pst
 			// label_Version
 			// 
 			this.label_Version.AutoSize = true;
-			this.label_Version.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.label_Version.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.label_Version.Location = new Point(20, 50);
 			this.label_Version.Name = "label_Version";
 			this.label_Version.Size = new Size(90, 15);
@@ -57,7 +57,7 @@ namespace Mbox2Pst
 			// button_OK
 			// 
 			this.button_OK.DialogResult = DialogResult.OK;
-			this.button_OK.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_OK.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_OK.Location = new Point(110, 85);
 			this.button_OK.Name = "button_OK";
 			this.button_OK.Size = new Size(90, 26);

@@ -134,7 +134,7 @@ namespace Mbox2Pst
 			// button_Browse2
 			// 
 			this.button_Browse2.BackColor = Color.Transparent;
-			this.button_Browse2.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_Browse2.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_Browse2.ForeColor = SystemColors.InfoText;
 			this.button_Browse2.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Browse2.Location = new Point(677, 298);
@@ -147,7 +147,7 @@ namespace Mbox2Pst
 			// 
 			// button_Register
 			// 
-			this.button_Register.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_Register.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_Register.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Register.Location = new Point(20, 449);
 			this.button_Register.Name = "button_Register";
@@ -180,7 +180,7 @@ namespace Mbox2Pst
 			// 
 			// button_RegisterLink
 			// 
-			this.button_RegisterLink.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_RegisterLink.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_RegisterLink.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_RegisterLink.Location = new Point(123, 449);
 			this.button_RegisterLink.Name = "button_RegisterLink";
@@ -196,7 +196,7 @@ namespace Mbox2Pst
 			// 
 			// button_About
 			// 
-			this.button_About.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_About.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_About.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_About.Location = new Point(269, 449);
 			this.button_About.Name = "button_About";
@@ -208,7 +208,7 @@ namespace Mbox2Pst
 			// 
 			// button_Exit
 			// 
-			this.button_Exit.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_Exit.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_Exit.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Exit.Location = new Point(638, 449);
 			this.button_Exit.Name = "button_Exit";
@@ -237,7 +237,7 @@ namespace Mbox2Pst
 			// 
 			// button_Browse
 			// 
-			this.button_Browse.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_Browse.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_Browse.ForeColor = SystemColors.InfoText;
 			this.button_Browse.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Browse.Location = new Point(40, 263);
@@ -251,7 +251,7 @@ namespace Mbox2Pst
 			// label_MsgCount
 			// 
 			this.label_MsgCount.AutoSize = true;
-			this.label_MsgCount.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.label_MsgCount.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.label_MsgCount.Location = new Point(45, 308);
 			this.label_MsgCount.Name = "label_MsgCount";
 			this.label_MsgCount.Size = new Size(0, 16);
@@ -260,7 +260,7 @@ namespace Mbox2Pst
 			// label_Processing
 			// 
 			this.label_Processing.AutoSize = true;
-			this.label_Processing.Font = new Font("Arial", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.label_Processing.Font = new Font("Arial", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.label_Processing.Location = new Point(16, 652);
 			this.label_Processing.Name = "label_Processing";
 			this.label_Processing.Size = new Size(0, 15);
@@ -269,7 +269,7 @@ namespace Mbox2Pst
 			// button_Start
 			// 
 			this.button_Start.BackColor = Color.FromArgb(192, 0, 0);
-			this.button_Start.Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.button_Start.Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.button_Start.ForeColor = Color.White;
 			this.button_Start.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Start.Location = new Point(313, 351);
@@ -283,7 +283,7 @@ namespace Mbox2Pst
 			// label_Converted
 			// 
 			this.label_Converted.AutoSize = true;
-			this.label_Converted.Font = new Font("Tahoma", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.label_Converted.Font = new Font("Tahoma", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.label_Converted.Location = new Point(413, 652);
 			this.label_Converted.Name = "label_Converted";
 			this.label_Converted.Size = new Size(0, 16);
@@ -306,7 +306,7 @@ namespace Mbox2Pst
 			// radioButton_MSGToMBOX_EML
 			// 
 			this.radioButton_MSGToMBOX_EML.AutoSize = true;
-			this.radioButton_MSGToMBOX_EML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.radioButton_MSGToMBOX_EML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.radioButton_MSGToMBOX_EML.ForeColor = Color.DarkGreen;
 			this.radioButton_MSGToMBOX_EML.Location = new Point(433, 268);
 			this.radioButton_MSGToMBOX_EML.Name = "radioButton_MSGToMBOX_EML";
@@ -319,7 +319,7 @@ namespace Mbox2Pst
 			// radioButton_MSGToMSG_EML
 			// 
 			this.radioButton_MSGToMSG_EML.AutoSize = true;
-			this.radioButton_MSGToMSG_EML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.radioButton_MSGToMSG_EML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.radioButton_MSGToMSG_EML.ForeColor = Color.DarkGreen;
 			this.radioButton_MSGToMSG_EML.Location = new Point(371, 268);
 			this.radioButton_MSGToMSG_EML.Name = "radioButton_MSGToMSG_EML";
@@ -332,7 +332,7 @@ namespace Mbox2Pst
 			// radioButton_MSGToEML
 			// 
 			this.radioButton_MSGToEML.AutoSize = true;
-			this.radioButton_MSGToEML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.radioButton_MSGToEML.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.radioButton_MSGToEML.ForeColor = Color.DarkGreen;
 			this.radioButton_MSGToEML.Location = new Point(316, 268);
 			this.radioButton_MSGToEML.Name = "radioButton_MSGToEML";
@@ -346,7 +346,7 @@ namespace Mbox2Pst
 			// 
 			this.radioButton_MSGToPST.AutoSize = true;
 			this.radioButton_MSGToPST.Checked = true;
-			this.radioButton_MSGToPST.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.radioButton_MSGToPST.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.radioButton_MSGToPST.ForeColor = Color.DarkGreen;
 			this.radioButton_MSGToPST.Location = new Point(262, 268);
 			this.radioButton_MSGToPST.Name = "radioButton_MSGToPST";
@@ -364,7 +364,7 @@ namespace Mbox2Pst
 			// 
 			// button_Activate
 			// 
-			this.button_Activate.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.button_Activate.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.button_Activate.ImageAlign = ContentAlignment.MiddleLeft;
 			this.button_Activate.Location = new Point(446, 449);
 			this.button_Activate.Name = "button_Activate";
@@ -378,7 +378,7 @@ namespace Mbox2Pst
 			// 
 			this.label_Time.AutoSize = true;
 			this.label_Time.BackColor = Color.Transparent;
-			this.label_Time.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.label_Time.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.label_Time.ForeColor = Color.Black;
 			this.label_Time.Location = new Point(28, 414);
 			this.label_Time.Name = "label_Time";
@@ -391,7 +391,7 @@ namespace Mbox2Pst
 			// 
 			this.label_Msg.AutoSize = true;
 			this.label_Msg.BackColor = Color.Transparent;
-			this.label_Msg.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.label_Msg.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.label_Msg.ForeColor = Color.Black;
 			this.label_Msg.Location = new Point(28, 397);
 			this.label_Msg.Name = "label_Msg";
@@ -411,7 +411,7 @@ namespace Mbox2Pst
 			this.dataGridView2.ReadOnly = true;
 			this.dataGridView2.RowHeadersBorderStyle = DataGridViewHeaderBorderStyle.Single;
 			this.dataGridView2.RowHeadersVisible = false;
-			this.dataGridView2.RowTemplate.DefaultCellStyle.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.dataGridView2.RowTemplate.DefaultCellStyle.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.dataGridView2.RowTemplate.DefaultCellStyle.ForeColor = Color.Green;
 			this.dataGridView2.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			this.dataGridView2.Size = new Size(38, 27);
@@ -423,7 +423,7 @@ namespace Mbox2Pst
 			this.groupBox1.BackColor = Color.Transparent;
 			this.groupBox1.Controls.Add(this.dataGridView2);
 			this.groupBox1.FlatStyle = FlatStyle.Popup;
-			this.groupBox1.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			this.groupBox1.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.groupBox1.Location = new Point(569, 361);
 			this.groupBox1.Name = "groupBox1";
 			this.groupBox1.Size = new Size(216, 34);
@@ -436,7 +436,7 @@ namespace Mbox2Pst
 			// 
 			this.label_FlatResult.AutoSize = true;
 			this.label_FlatResult.BackColor = Color.Transparent;
-			this.label_FlatResult.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+			this.label_FlatResult.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
 			this.label_FlatResult.ForeColor = Color.Black;
 			this.label_FlatResult.Location = new Point(476, 396);
 			this.label_FlatResult.Name = "label_FlatResult";
