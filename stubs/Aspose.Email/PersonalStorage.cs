@@ -1,7 +1,6 @@
 // Stand-in for the PST store of the Aspose.Email library. No served package writes the PST
-// format, so this opens the file on Create, keeps the store's folder tree, each folder's kind and
-// its messages in memory and, on Dispose, writes them to the file as plain text in place of a
-// PST file.
+// format, so this opens the file on Create, keeps the store's folder tree and its messages in
+// memory and, on Dispose, writes them to the file as plain text in place of a PST file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +15,6 @@ namespace Aspose.Email.Outlook.Pst
 
 	public enum StandardIpmFolder
 	{
-		Appointments,
 		Inbox
 	}
 
@@ -62,10 +60,6 @@ namespace Aspose.Email.Outlook.Pst
 				throw new InvalidOperationException("The store already has its " + folderType + " folder.");
 			}
 			FolderInfo folder = this.RootFolder.AddSubFolder(name);
-			if (folderType == StandardIpmFolder.Appointments)
-			{
-				folder.ContainerClass = "IPF.Appointment";
-			}
 			this.predefinedFolders.Add(folderType, folder);
 			return folder;
 		}
@@ -130,7 +124,6 @@ namespace Aspose.Email.Outlook.Pst
 		internal FolderInfo(string name)
 		{
 			this.name = name;
-			this.ContainerClass = "IPF.Note";
 			this.SubFolders = new List<FolderInfo>();
 		}
 
@@ -139,9 +132,6 @@ namespace Aspose.Email.Outlook.Pst
 		#region Properties
 
 		internal List<FolderInfo> SubFolders { get; private set; }
-
-		// The kind of item the folder holds: IPF.Note for mail, IPF.Appointment for a calendar.
-		internal string ContainerClass { get; set; }
 
 		#endregion Properties
 
@@ -159,17 +149,17 @@ namespace Aspose.Email.Outlook.Pst
 			return folder;
 		}
 
-		public string AddMessage(MapiMessage message)
+		public void AddMessage(MapiMessage message)
 		{
-			string entryId = Guid.NewGuid().ToString("N");
-			this.messages.Add(entryId + "\t" + message.Subject);
-			return entryId;
+			this.messages.Add(Guid.NewGuid().ToString("N") + "\t" + message.Subject);
 		}
 
 		internal void Write(TextWriter writer, string parentPath)
 		{
 			string folderPath = parentPath + "/" + this.name;
-			writer.WriteLine(folderPath + "\t" + this.ContainerClass);
+			// Each folder line ends with the kind of item it holds: Inbox, the only kind the program
+			// asks for, makes every folder a mail folder.
+			writer.WriteLine(folderPath + "\tIPF.Note");
 			foreach (string message in this.messages)
 			{
 				writer.WriteLine("\t" + message);
